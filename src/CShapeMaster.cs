@@ -3,7 +3,6 @@ using System.Data;
 using Configuration;
 using WBizLogics;
 using WMsg;
-using Output;
 using Evaluator;
 
 
