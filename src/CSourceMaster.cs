@@ -11,7 +11,7 @@ namespace WMstLogics
         private CEnum.ReturnCodes eSucc = CEnum.ReturnCodes.E_UNSUCCESSFUL;
         private CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
         private CEnum.ReturnCodes eSuccVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-        private Shared.Tools oTools;
+        private Shared.Tools oTools = new Shared.Tools();
 
         /// <summary>
         /// Validates Source Entry
@@ -23,6 +23,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes Validate(ref DataSet oDsSourceEntry, ref bool rIsValid,string rsAction,ref string ValidateMsg)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saQryxyz = new string[1];
             string[] saKeyxyz = new string[1];
             string iWhereClause = string.Empty;
@@ -122,6 +123,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes CreateSourceEntry(ref DataSet oDsSourceEntry, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saQryxyz = new string[1];
             string[] saKeyxyz = new string[1];
             bool bIsValid = false;
@@ -177,6 +179,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes GetSourceDetails(ref DataSet oDsSearchResults, ref string srErrSource)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -219,6 +222,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes RemoveSourceEntry(int iSourceId, ref string rsErr,ref string Msg)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saQryxyz = new string[1];
             string[] saKeyxyz = new string[1];
             int iCount = 0;
@@ -266,6 +270,7 @@ namespace WMstLogics
 
         public CEnum.ReturnCodes UpdateSourceEntry(DataSet oDsSourceEntry, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saQryxyz = new string[1];
             string[] saKeyxyz = new string[1];
             bool bIsValid = false;
@@ -314,6 +319,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes FillAllVendorList(int riSourceId, ref DataSet oDsVendorList, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -357,6 +363,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes FillVendorList(int riSourceId, int iPartId, ref DataSet oDsVendor, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -398,6 +405,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes FillVendorList(ref DataSet oDsVendor, int riSourceId, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -439,6 +447,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes FillVendorList(int iPartId, ref DataSet oDsVendor, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -480,6 +489,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes GetApprovedVendors(int ItemId, ref DataSet oDsVendor, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -527,6 +537,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes GetApprovedVendors(int iFromPart, int iSourceID, ref DataSet oDsVendor, ref string rsErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
             string[] saKeyxyz = new string[1];
             try
@@ -574,6 +585,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes InsertToSource_Details(int SourceIdValue, ref DataSet oDsVendor, ref DataSet oDsVendorSearchResults, ref string sErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             Int32 iRetval = -1;
             Int32 j = 0;
             string[] saKeyxyz = null;
@@ -597,11 +609,11 @@ namespace WMstLogics
                             dReqVendor = oDsVendor.Tables[0].Rows.Find(oValue[0]);
                             if (dReqVendor != null)
                             {
-                                iIsAvailable = 0;
+                                iIsAvailable = 1;
                             }
                             else
                             {
-                                iIsAvailable = 1;
+                                iIsAvailable = 0;
                             }
                         }
                         if (iIsAvailable == 0)
@@ -664,6 +676,7 @@ namespace WMstLogics
         /// <returns></returns>
         public CEnum.ReturnCodes DeleteVendor(ref DataSet oDsDeleVendor, ref string sErr)
         {
+            CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] Qry = null;
             int iRetval = 0;
             int iCnt = 0;
@@ -681,7 +694,7 @@ namespace WMstLogics
                 }
                 if (CAccessGateway.ExecuteSQL(saKeyxyz, ref Qry, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
                 {
-                    return eRetVal;
+                    return CEnum.ReturnCodes.E_SUCCESS;
                 }
             }
             catch (Exception errExp)
