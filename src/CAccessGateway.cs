@@ -54,9 +54,10 @@ namespace WBizLogics
         {
             string sNextId = string.Empty;
             CEnum.ReturnCodes eRet = GetScalar("UPDATE " + sTable + " SET " + sCounter + " = " + sCounter + " + 1 RETURNING " + sCounter + " - 1", ref sNextId, ref rsErr);
-            if (eRet == CEnum.ReturnCodes.SUCCESS)
+            if (eRet == CEnum.ReturnCodes.SUCCESS && !int.TryParse(sNextId, out riNextId))
             {
-                riNextId = Convert.ToInt32(sNextId);
+                rsErr = "No " + sCounter + " in " + sTable + ".";
+                eRet = CEnum.ReturnCodes.FAILURE;
             }
             return eRet;
         }

@@ -16,7 +16,7 @@ namespace WMstLogics.Tests
         {
             CAccessGateway.msLoginName = "tester";
             Sql("TRUNCATE PART_TYPE_MASTER, PART_MASTER, UOM_MSTR, SHAPE_MASTER, CONVERSION_TYPE_MASTER, SOURCE_MASTER, SOURCE_DETAILS, VENDOR_HDR_MST, PART_SOURCE_VENDOR_DETAILS, BOM_SOURCE_VENDOR_DETAILS, SUB_ITEM_SERIES_MASTER",
-                "UPDATE SYS_COUNTERS SET NEXT_PART_TYPE_ID = 1, NEXT_SHAPE_ID = 1, NEXT_CONV_TYPE_ID = 1, NEXT_SOURCE_ID = 1, NEXT_SUB_ITEM_ID = 1");
+                "DELETE FROM SYS_COUNTERS", "INSERT INTO SYS_COUNTERS VALUES (1, 1, 1, 1, 1)");
         }
 
         protected static void Sql(params string[] saStatements)
