@@ -7,11 +7,11 @@ here=$(cd "$(dirname "$0")" && pwd)
 port=54329
 data=/var/tmp/wmstlogics-pg
 
-if ! ls -d /usr/lib/postgresql/*/bin >/dev/null 2>&1; then
+if ! ls /usr/lib/postgresql/*/bin/initdb >/dev/null 2>&1; then
     apt-get update -qq
     DEBIAN_FRONTEND=noninteractive apt-get install -y -qq postgresql >/dev/null
 fi
-bin=$(ls -d /usr/lib/postgresql/*/bin | sort -V | tail -n 1)
+bin=$(dirname "$(ls /usr/lib/postgresql/*/bin/initdb | sort -V | tail -n 1)")
 as_pg() { runuser -u postgres -- "$@"; }
 
 if [ ! -s "$data/PG_VERSION" ]; then
