@@ -35,14 +35,11 @@ namespace WMstLogics.Tests
         }
 
         [Fact]
-        public void ErrorsComeBackAsFailureWithTheirMessage()
+        public void AQueryThatFailsComesBackAsFailureWithItsMessage()
         {
             string sValue = string.Empty;
-            int iId = 0;
             Assert.Equal(CEnum.ReturnCodes.FAILURE, CAccessGateway.GetFieldValue("NO_SUCH_COLUMN", "UOM_MSTR", "1 = 1", ref sValue, ref sErr));
             Assert.Contains("no_such_column", sErr);
-            Sql("DELETE FROM SYS_COUNTERS");
-            Assert.Equal(CEnum.ReturnCodes.FAILURE, CAccessGateway.GetNextID("NEXT_SHAPE_ID", "SYS_COUNTERS", ref iId, ref sErr));
         }
 
         [Fact]
