@@ -9,7 +9,6 @@ namespace WMstLogics
     {
         private string sErr = string.Empty;
         private CEnum.ReturnCodes eSucc = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-        private CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
         private CEnum.ReturnCodes eSuccVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
         private Shared.Tools oTools = new Shared.Tools();
 
