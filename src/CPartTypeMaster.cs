@@ -127,6 +127,9 @@ namespace WMstLogics
               string  ServerDateTime = string.Empty;
 
                 returnCode = WBizLogics.CAccessGateway.GetDate(ref ServerDateTime, ref sErr);
+                if(returnCode != WBizLogics.CEnum.ReturnCodes.RC_SUCCESS) {
+                    throw (new System.Exception(sErr));
+                }
 
 
                 ssql = new string[1];
@@ -211,6 +214,9 @@ namespace WMstLogics
                 string ServerDateTime = string.Empty;
 
                 returnCode = WBizLogics.CAccessGateway.GetDate(ref ServerDateTime, ref sErr);
+                if(returnCode != WBizLogics.CEnum.ReturnCodes.RC_SUCCESS) {
+                    throw (new System.Exception(sErr));
+                }
 
 
                 ssql = new string[1];

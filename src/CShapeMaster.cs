@@ -61,6 +61,10 @@ namespace WMstLogics
                                                      "UOM_MSTR",
                                                      " UOM='" + CAccessGateway.CompileSQL(oDsShapeMaster.Tables[0].Rows[0]["UOM"].ToString()) + "'",
                                                           ref sUom, ref sErr);
+                        if (TranRet == CEnum.ReturnCodes.FAILED)
+                        {
+                            throw new Exception(sErr);
+                        }
 
                         if (sUom == "")
                         {
@@ -79,6 +83,10 @@ namespace WMstLogics
                                                              "SHAPE_MASTER",
                                                              " SHAPE_ID='" + CAccessGateway.CompileSQL(oDsShapeMaster.Tables[0].Rows[0]["SHAPE_ID"].ToString()) + "'",
                                                                   ref sFormula, ref sErr);
+                                if (TranRet == CEnum.ReturnCodes.FAILED)
+                                {
+                                    throw new Exception(sErr);
+                                }
                                 if (sFormula != "" && oDsShapeMaster.Tables[0].Rows[0]["FORMULA"].ToString() != "")
                                 {
                                     ValidateMsg = "You cannot edit Shape, Formula already created.  ";
@@ -852,14 +860,14 @@ namespace WMstLogics
                         return rRet;
                        
                      }
-                if (roDsConversionTypes.Tables[0].Rows[0]["CON_TYPE"].Equals(""))
+                if (roDsConversionTypes.Tables[0].Rows[0]["CON_TYPE"].ToString().Equals(""))
                 {
                     rsErr = MsgManager.GetMessage("M_5536");
 
                     return rRet;
 
                 }
-                if (roDsConversionTypes.Tables[0].Rows[0]["CON_UOM"].Equals(""))
+                if (roDsConversionTypes.Tables[0].Rows[0]["CON_UOM"].ToString().Equals(""))
                 {
                    
                     rsErr = MsgManager.GetMessage("M_5537");
@@ -961,14 +969,14 @@ namespace WMstLogics
                             return rRet;                             
 
                         }
-                        if (roDsConversionTypes.Tables[0].Rows[0]["CON_TYPE"].Equals(""))
+                        if (roDsConversionTypes.Tables[0].Rows[0]["CON_TYPE"].ToString().Equals(""))
                         {
                             rsErr = MsgManager.GetMessage("M_5536");
 
                             return rRet;
 
                         }
-                        if (roDsConversionTypes.Tables[0].Rows[0]["CON_UOM"].Equals(""))
+                        if (roDsConversionTypes.Tables[0].Rows[0]["CON_UOM"].ToString().Equals(""))
                         {
 
                             rsErr = MsgManager.GetMessage("M_5537");

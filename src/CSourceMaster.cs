@@ -231,7 +231,7 @@ namespace WMstLogics
             {
                 iWhereClause = "SOURCE_ID='" + iSourceId + "'" ;
 
-                if (CAccessGateway.GetCount("PART_MASTER", iWhereClause, ref  iCount, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
+                if (CAccessGateway.GetCount("PART_MASTER", iWhereClause, ref  iCount, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
                 {
                     if (iCount > 0)
                     {
@@ -668,7 +668,7 @@ namespace WMstLogics
         }
 
         /// <summary>
-        /// Deletes Vendors
+        /// Deletes Vendors from their source: table "vendor", the vendor code first, and SOURCE_ID
         /// </summary>
         /// <param name="oDsDeleVendor"></param>
         /// <param name="sErr"></param>
@@ -687,7 +687,7 @@ namespace WMstLogics
                     saKeyxyz = new string[oDsDeleVendor.Tables["vendor"].Rows.Count];
                     foreach (DataRow drow in oDsDeleVendor.Tables["vendor"].Rows)
                     {
-                        saKeyxyz[iCnt] = "DELETE FROM SOURCE_DETAILS WHERE VENDOR_CODE='" + CAccessGateway.CompileSQL(drow[0].ToString()) + "'";
+                        saKeyxyz[iCnt] = "DELETE FROM SOURCE_DETAILS WHERE VENDOR_CODE='" + CAccessGateway.CompileSQL(drow[0].ToString()) + "' AND SOURCE_ID=" + Convert.ToInt32(drow["SOURCE_ID"]);
                         iCnt++;
                     }
                 }
@@ -698,6 +698,7 @@ namespace WMstLogics
             }
             catch (Exception errExp)
             {
+                sErr = errExp.Message;
                 try
                 {
                     oTools.ErrorLog(errExp.ToString(), errExp.Message, "", "CSourceMaster", "WMstLogics");
@@ -741,7 +742,7 @@ namespace WMstLogics
                                 {
                                     foreach (DataRow single in ods.Tables[0].Rows)
                                     {
-                                        if (single["VENDOR_CODE"].ToString() != "")
+                                        if (single["VENDOR_CODE"].ToString() != "" && !roDsVendors.Tables[0].Rows.Contains(single["VENDOR_CODE"].ToString()))
                                         {
                                             dr = roDsVendors.Tables[0].NewRow();
                                             dr["VENDOR_CODE"] = single["VENDOR_CODE"].ToString();

@@ -95,6 +95,11 @@ namespace WMstLogics.Tests
             Assert.Equal("Source code already exists ", sErr);
             Assert.Equal(CEnum.ReturnCodes.E_UNSUCCESSFUL, oSource.UpdateSourceEntry(Source(2, "S2", "Steel"), ref sErr));
             Assert.Equal("Source name already exists ", sErr);
+
+            DataSet oNoAddress = Source(2, "S2", "Iron");
+            oNoAddress.Tables[0].Columns.Remove("ADDR1");
+            Assert.Equal(CEnum.ReturnCodes.E_UNSUCCESSFUL, new CSourceMaster().UpdateSourceEntry(oNoAddress, ref sErr));
+            Assert.Contains("ADDR1", sErr);
         }
 
         [Fact]
@@ -123,11 +128,14 @@ namespace WMstLogics.Tests
             Assert.Equal(CEnum.ReturnCodes.E_SUCCESS, oSource.GetApprovedVendors(1, 1, ref oApproved, ref sErr));
             Assert.Equal("Vendor One", oApproved.Tables[0].Rows.Find("V1")["VENDOR_NAME"]);
 
+            Sql("INSERT INTO SOURCE_DETAILS VALUES (2, 'V2')");
             DataSet oDelete = new DataSet();
             oDelete.Tables.Add("vendor").Columns.Add("VENDOR_CODE");
-            oDelete.Tables["vendor"].Rows.Add("V2");
+            oDelete.Tables["vendor"].Columns.Add("SOURCE_ID", typeof(int));
+            oDelete.Tables["vendor"].Rows.Add("V2", 1);
             Assert.Equal(CEnum.ReturnCodes.E_SUCCESS, new CSourceMaster().DeleteVendor(ref oDelete, ref sErr));
-            Assert.Equal("V1", Codes(Query("SELECT * FROM SOURCE_DETAILS")));
+            Assert.Equal("V1", Codes(Query("SELECT * FROM SOURCE_DETAILS WHERE SOURCE_ID = 1")));
+            Assert.Equal("V2", Codes(Query("SELECT * FROM SOURCE_DETAILS WHERE SOURCE_ID = 2")));
         }
 
         [Fact]
@@ -184,6 +192,11 @@ namespace WMstLogics.Tests
             }
             Assert.Equal(CEnum.ReturnCodes.E_SUCCESS, oSource.AssignVendorsToSource(10, oVendors, ref sErr));
             Assert.Equal("V1,V2,V3", Codes(Query("SELECT * FROM PART_SOURCE_VENDOR_DETAILS WHERE PART_ID = 10")));
+
+            // The part now has V1 as 1 and the source has it as 2: the vendor is listed once.
+            DataSet oAgain = oVendors.Clone();
+            Assert.Equal(1, oSource.GetApprovedListofVendors(1, 10, CEnum.Action.ADD, ref oAgain, ref sErr));
+            Assert.Equal("V1,V2,V3", Codes(oAgain.Tables[0]));
         }
     }
 }
