@@ -225,7 +225,6 @@ namespace WMstLogics
             string[] saQryxyz = new string[1];
             string[] saKeyxyz = new string[1];
             int iCount = 0;
-            string sErr = string.Empty;
             string iWhereClause = string.Empty;
             try
             {
