@@ -23,8 +23,8 @@ namespace WMstLogics
         public CEnum.ReturnCodes Validate(ref DataSet oDsSourceEntry, ref bool rIsValid,string rsAction,ref string ValidateMsg)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] saQryxyz = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saQry = new string[1];
+            string[] saKeys = new string[1];
             string iWhereClause = string.Empty;
 
             try
@@ -123,8 +123,8 @@ namespace WMstLogics
         public CEnum.ReturnCodes CreateSourceEntry(ref DataSet oDsSourceEntry, ref string rsErr)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] saQryxyz = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saQry = new string[1];
+            string[] saKeys = new string[1];
             bool bIsValid = false;
             int iCounterValue = 0;
             try
@@ -142,8 +142,8 @@ namespace WMstLogics
                     eSuccVal = CAccessGateway.GetNextID("NEXT_SOURCE_ID", "SYS_COUNTERS", ref iCounterValue, ref rsErr);
                     if (eSuccVal == CEnum.ReturnCodes.E_SUCCESS && iCounterValue > 0)
                     {
-                        saQryxyz[0] = "Insert into SOURCE_MASTER(SOURCE_ID,SOURCE_CODE,SOURCE_NAME,ADDR1,ADDR2,ADDR3, CITY,PHONE,MOBILE,FAX,EMAIL) Values(" + iCounterValue + ",'" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR1"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR2"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR3"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["CITY"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["PHONE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["MOBILE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["FAX"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["EMAIL"].ToString()) + "')";
-                        eSuccVal = CAccessGateway.ExecuteSQL(saQryxyz, ref saKeyxyz, ref rsErr);
+                        saQry[0] = "Insert into SOURCE_MASTER(SOURCE_ID,SOURCE_CODE,SOURCE_NAME,ADDR1,ADDR2,ADDR3, CITY,PHONE,MOBILE,FAX,EMAIL) Values(" + iCounterValue + ",'" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR1"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR2"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR3"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["CITY"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["PHONE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["MOBILE"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["FAX"].ToString()) + "','" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["EMAIL"].ToString()) + "')";
+                        eSuccVal = CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref rsErr);
                         if (eSuccVal == CEnum.ReturnCodes.E_SUCCESS)
                         {
                             oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"] = iCounterValue;                            
@@ -164,8 +164,8 @@ namespace WMstLogics
             }
             finally
             {
-                saQryxyz = null;
-                saKeyxyz = null;
+                saQry = null;
+                saKeys = null;
             }
            return eRetVal;
         }
@@ -180,7 +180,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT *  FROM SOURCE_MASTER ";
@@ -206,7 +206,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -222,8 +222,8 @@ namespace WMstLogics
         public CEnum.ReturnCodes RemoveSourceEntry(int iSourceId, ref string rsErr,ref string Msg)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] saQryxyz = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saQry = new string[1];
+            string[] saKeys = new string[1];
             int iCount = 0;
             string iWhereClause = string.Empty;
             try
@@ -239,8 +239,8 @@ namespace WMstLogics
                     }
                     else
                     {
-                        saQryxyz[0] = "DELETE FROM SOURCE_MASTER WHERE SOURCE_ID=" + iSourceId + " ; DELETE FROM SOURCE_DETAILS WHERE SOURCE_ID=" + iSourceId + ""; ;
-                        if (CAccessGateway.ExecuteSQL(saQryxyz, ref saKeyxyz, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
+                        saQry[0] = "DELETE FROM SOURCE_MASTER WHERE SOURCE_ID=" + iSourceId + " ; DELETE FROM SOURCE_DETAILS WHERE SOURCE_ID=" + iSourceId + ""; ;
+                        if (CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
                         {
                             eRetVal = CEnum.ReturnCodes.E_SUCCESS;
                         }
@@ -259,8 +259,8 @@ namespace WMstLogics
             }
             finally
             {
-                saQryxyz = null;
-                saKeyxyz = null;
+                saQry = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -269,8 +269,8 @@ namespace WMstLogics
         public CEnum.ReturnCodes UpdateSourceEntry(DataSet oDsSourceEntry, ref string rsErr)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] saQryxyz = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saQry = new string[1];
+            string[] saKeys = new string[1];
             bool bIsValid = false;
             try
             {
@@ -283,8 +283,8 @@ namespace WMstLogics
                     {
                         throw new Exception(sErr);
                     }
-                    saQryxyz[0] = " UPDATE SOURCE_MASTER SET SOURCE_CODE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "', SOURCE_NAME ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "', ADDR1 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR1"].ToString()) + "', ADDR2 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR2"].ToString()) + "', ADDR3 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR3"].ToString()) + "', CITY ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["CITY"].ToString()) + "', PHONE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["PHONE"].ToString()) + "', MOBILE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["MOBILE"].ToString()) + "', FAX ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["FAX"].ToString()) + "', EMAIL ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["EMAIL"].ToString()) + "' WHERE SOURCE_ID=" + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"].ToString());
-                    eSuccVal = CAccessGateway.ExecuteSQL(saQryxyz, ref saKeyxyz, ref rsErr);
+                    saQry[0] = " UPDATE SOURCE_MASTER SET SOURCE_CODE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "', SOURCE_NAME ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "', ADDR1 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR1"].ToString()) + "', ADDR2 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR2"].ToString()) + "', ADDR3 ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["ADDR3"].ToString()) + "', CITY ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["CITY"].ToString()) + "', PHONE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["PHONE"].ToString()) + "', MOBILE ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["MOBILE"].ToString()) + "', FAX ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["FAX"].ToString()) + "', EMAIL ='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["EMAIL"].ToString()) + "' WHERE SOURCE_ID=" + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"].ToString());
+                    eSuccVal = CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref rsErr);
                     if (eSuccVal == CEnum.ReturnCodes.E_SUCCESS)
                     {
                         eRetVal = CEnum.ReturnCodes.E_SUCCESS;
@@ -302,8 +302,8 @@ namespace WMstLogics
             }
             finally
             {
-                saQryxyz = null;
-                saKeyxyz = null;
+                saQry = null;
+                saKeys = null;
             }
            return eRetVal;
         }
@@ -319,7 +319,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT  * FROM  SOURCE_DETAILS where SOURCE_ID = " + riSourceId + "";
@@ -345,7 +345,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -363,7 +363,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE UNION SELECT  2 AS ORD,SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE, VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME,'' AS VENDOR_REMARKS FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
@@ -389,7 +389,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -405,7 +405,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT  SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE,VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
@@ -431,7 +431,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -447,7 +447,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE";
@@ -473,7 +473,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -489,7 +489,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT BSVD.VENDOR_CODE ,VENDOR_NAME,PRIORITY,VENDOR_REMARKS  FROM BOM_SOURCE_VENDOR_DETAILS BSVD INNER JOIN VENDOR_HDR_MST  VHM  ON BSVD.VENDOR_CODE=VHM.VENDOR_CODE WHERE ITEM_ID =" + ItemId + " ORDER BY PRIORITY";
@@ -520,7 +520,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -537,7 +537,7 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeyxyz = new string[1];
+            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT VHM.VENDOR_CODE,VENDOR_NAME FROM SOURCE_DETAILS SD  INNER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=SD.VENDOR_CODE WHERE SD.SOURCE_ID=" + iSourceID;
@@ -568,7 +568,7 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeyxyz = null;
+                saKeys = null;
             }
             return eRetVal;
         }
@@ -586,7 +586,7 @@ namespace WMstLogics
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             Int32 iRetval = -1;
             Int32 j = 0;
-            string[] saKeyxyz = null;
+            string[] saKeys = null;
             string[] Qry = null;
             string InsertQy = "";
             ArrayList alQuery = new ArrayList(0);
@@ -629,7 +629,7 @@ namespace WMstLogics
                         eRetVal = CEnum.ReturnCodes.E_SUCCESS;
                     }
                     Qry = new string[alQuery.Count];
-                    saKeyxyz = new string[alQuery.Count];
+                    saKeys = new string[alQuery.Count];
                     for (j = 0; j < alQuery.Count; j++)
                     {
                         Qry[j] = alQuery[j].ToString();
@@ -639,7 +639,7 @@ namespace WMstLogics
                         return CEnum.ReturnCodes.E_FAILURE;
                     }
 
-                    if (CAccessGateway.ExecuteSQL(Qry, ref saKeyxyz, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
+                    if (CAccessGateway.ExecuteSQL(Qry, ref saKeys, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
                     {
                         eRetVal = CEnum.ReturnCodes.E_SUCCESS;
                     }
@@ -660,7 +660,7 @@ namespace WMstLogics
             }
             finally
             {
-                saKeyxyz = null;
+                saKeys = null;
                 Qry = null;
             }
             return eRetVal;
@@ -675,22 +675,22 @@ namespace WMstLogics
         public CEnum.ReturnCodes DeleteVendor(ref DataSet oDsDeleVendor, ref string sErr)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] Qry = null;
+            string[] saKeys = null;
             int iRetval = 0;
             int iCnt = 0;
-            string[] saKeyxyz = new string[1];
+            string[] saQry = new string[1];
             try
             {
                 if (oDsDeleVendor.Tables["vendor"].Rows.Count > 0)
                 {
-                    saKeyxyz = new string[oDsDeleVendor.Tables["vendor"].Rows.Count];
+                    saQry = new string[oDsDeleVendor.Tables["vendor"].Rows.Count];
                     foreach (DataRow drow in oDsDeleVendor.Tables["vendor"].Rows)
                     {
-                        saKeyxyz[iCnt] = "DELETE FROM SOURCE_DETAILS WHERE VENDOR_CODE='" + CAccessGateway.CompileSQL(drow[0].ToString()) + "' AND SOURCE_ID=" + Convert.ToInt32(drow["SOURCE_ID"]);
+                        saQry[iCnt] = "DELETE FROM SOURCE_DETAILS WHERE VENDOR_CODE='" + CAccessGateway.CompileSQL(drow[0].ToString()) + "' AND SOURCE_ID=" + Convert.ToInt32(drow["SOURCE_ID"]);
                         iCnt++;
                     }
                 }
-                if (CAccessGateway.ExecuteSQL(saKeyxyz, ref Qry, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
+                if (CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref sErr) == CEnum.ReturnCodes.E_SUCCESS)
                 {
                     return CEnum.ReturnCodes.E_SUCCESS;
                 }
@@ -809,7 +809,7 @@ namespace WMstLogics
         {
             ArrayList alQuery = new ArrayList();
             string sQry = string.Empty;
-            string[] saKeyxyz = null;
+            string[] saKeys = null;
             string[] saQry = new String[1];
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
 
@@ -830,9 +830,9 @@ namespace WMstLogics
                 if (alQuery.Count > 0)
                 {
                     saQry = new string[alQuery.Count];
-                    saKeyxyz = new string[alQuery.Count];
+                    saKeys = new string[alQuery.Count];
                     alQuery.CopyTo(saQry);
-                    if (CAccessGateway.ExecuteSQL(saQry, ref saKeyxyz, ref rsErr) == CEnum.ReturnCodes.E_UNSUCCESSFUL)
+                    if (CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref rsErr) == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                     {
                         throw (new Exception("Failed to assign vendors to selected part." + rsErr));
                     }
@@ -846,7 +846,7 @@ namespace WMstLogics
             }
             finally
             {
-                saKeyxyz = null;
+                saKeys = null;
                 sQry = null;
             }
             return eRetVal;
