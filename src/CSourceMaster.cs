@@ -25,7 +25,7 @@ namespace WMstLogics
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saQry = new string[1];
             string[] saKeys = new string[1];
-            string iWhereClause = string.Empty;
+            string sWhereClause = string.Empty;
 
             try
             {
@@ -46,8 +46,8 @@ namespace WMstLogics
                     switch (rsAction)
                     {
                         case "ADD":
-                            iWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "'";
-                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", iWhereClause, ref iCount, ref sErr);
+                            sWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "'";
+                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
                                 throw (new Exception(sErr));
@@ -57,8 +57,8 @@ namespace WMstLogics
                                 ValidateMsg = "Source Code already exists ";
                                 return eRetVal;
                             }
-                            iWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "'";
-                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", iWhereClause, ref iCount, ref sErr);
+                            sWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "'";
+                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
                                 throw (new Exception(sErr));
@@ -71,8 +71,8 @@ namespace WMstLogics
                             break;
 
                         case "EDIT":
-                            iWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
-                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", iWhereClause, ref iCount, ref sErr);
+                            sWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
+                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
                                 throw (new Exception(sErr));
@@ -82,8 +82,8 @@ namespace WMstLogics
                                 ValidateMsg = "Source code already exists ";
                                 return eRetVal;
                             }
-                            iWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
-                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", iWhereClause, ref iCount, ref sErr);
+                            sWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
+                            eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
                                 throw (new Exception(sErr));
@@ -225,12 +225,12 @@ namespace WMstLogics
             string[] saQry = new string[1];
             string[] saKeys = new string[1];
             int iCount = 0;
-            string iWhereClause = string.Empty;
+            string sWhereClause = string.Empty;
             try
             {
-                iWhereClause = "SOURCE_ID='" + iSourceId + "'" ;
+                sWhereClause = "SOURCE_ID='" + iSourceId + "'" ;
 
-                if (CAccessGateway.GetCount("PART_MASTER", iWhereClause, ref  iCount, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
+                if (CAccessGateway.GetCount("PART_MASTER", sWhereClause, ref  iCount, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
                 {
                     if (iCount > 0)
                     {
