@@ -41,7 +41,7 @@ namespace WMstLogics
                         if((rsAction == "ADD") || (rsAction == "EDIT")) {
                             if(WBizLogics.CAccessGateway.CompileSQL(oDsPartTypeMaster.Tables[0].Rows[0]["PART_TYPE_CODE"].ToString().Trim()) == string.Empty) {
                                 ValidateMsg = "Please enter Part Type Code.";
-                                return 0;
+                                return RetVal;
                             }
                             if(WBizLogics.CAccessGateway.CompileSQL(oDsPartTypeMaster.Tables[0].Rows[0]["PART_TYPE_DESC"].ToString().Trim()) == string.Empty) {
                                 ValidateMsg = "Please enter Part Type Description.";
