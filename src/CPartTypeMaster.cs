@@ -8,7 +8,6 @@ namespace WMstLogics
     {
         private Shared.Tools oTools;
         private string[] ssql;
-        private int iRet = 0;
         private int iCount = 0;
         private string sFilterQuery = string.Empty;
         private string sErr = string.Empty;
@@ -35,7 +34,6 @@ namespace WMstLogics
             WBizLogics.CEnum.ReturnCodes RetVal = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
 
             try {
-                string[] ssql = new string[1];
                 if(oDsPartTypeMaster != null) {
                     if(oDsPartTypeMaster.Tables.Count > 0) {
                         if((rsAction == "ADD") || (rsAction == "EDIT")) {
@@ -334,7 +332,6 @@ namespace WMstLogics
          */
         public WBizLogics.CEnum.ReturnCodes IsPartTypeUsed(int iPartTypeId, ref bool bPartTypeUsed, ref string IsPartTypeUsedErr)
         {
-            string[] ssql = new string[1];
             WBizLogics.CEnum.ReturnCodes RetVal = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
             WBizLogics.CEnum.ReturnCodes returnCode = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
 
@@ -376,10 +373,6 @@ namespace WMstLogics
                 {
                 }
             }
-            finally
-            {
-                ssql = null;
-            }
             return RetVal;
         }
 
@@ -395,7 +388,6 @@ namespace WMstLogics
 
         public WBizLogics.CEnum.ReturnCodes GetPartTypeDetails(ref DataSet oDs, ref string PartTypeDetailsMsg) {
             string[] QRY = new string[1];
-            string[] paramValue = new string[1];
 
             WBizLogics.CEnum.ReturnCodes RetVal = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
             WBizLogics.CEnum.ReturnCodes returnCode = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
@@ -417,7 +409,6 @@ namespace WMstLogics
                 }
             } finally {
                 QRY = null;
-                paramValue = null;
             }
             return RetVal;
         }
@@ -432,7 +423,6 @@ namespace WMstLogics
         */
         public WBizLogics.CEnum.ReturnCodes GetPartTypeDetails(int iPartTypeId, ref DataSet oDs, ref string PartTypeDetailsMsg) {
             string[] QRY = new string[1];
-            string[] paramValue = new string[1];
 
             WBizLogics.CEnum.ReturnCodes RetVal = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
             WBizLogics.CEnum.ReturnCodes returnCode = WBizLogics.CEnum.ReturnCodes.RC_ERR_GENERAL;
@@ -460,7 +450,6 @@ namespace WMstLogics
                 }
             } finally {
                 QRY = null;
-                paramValue = null;
             }
             return RetVal;
         }
