@@ -11,9 +11,6 @@ namespace WMstLogics
     public class CSubItemMaster
     {
         private string[] ssql;
-        private int iRet = 0;
-        private int iCount = 0;
-        private string sFilterQuery = string.Empty;
         private string sErr = string.Empty;
         public CSubItemMaster()
         {
@@ -100,7 +97,6 @@ namespace WMstLogics
         {
             // Returns 1 with the next number in iNextInterVal, or 0 with -1 when the lookup yields
             // an empty string; the caller treats anything but 1 as failure.
-            DataSet dstemp = new DataSet();
             CEnum.ReturnCodes wRet = CEnum.ReturnCodes.FAILURE;
             int iRetValue = 0;
             
