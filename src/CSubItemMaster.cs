@@ -114,7 +114,7 @@ namespace WMstLogics
             else
             {
                 iRetValue = 1;            
-                iNextInterVal = Convert.ToInt32(sValue.ToString());
+                iNextInterVal = Convert.ToInt32(sValue);
             }
 
             return iRetValue;
