@@ -11,7 +11,6 @@ namespace WMstLogics
     public class CShapeMaster
     {
         String[] ssql;
-        int iRet = 0;
         int iCount = 0;
         string sFilterQuery = string.Empty;
         string sErr = string.Empty;
@@ -23,8 +22,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED; 
-            string[] arParams = new string[1];
-            string[] arFlds = new string[1];
 
             string sUom = string.Empty;
            
@@ -394,7 +391,6 @@ namespace WMstLogics
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED;
             String[] arParams = new String[1];
             
-            bool rbIsValid = false;
             string sCurrDate = string.Empty;
 
 
@@ -542,7 +538,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED; 
-            String[] arParams = new String[1];
             try
             {
 
@@ -576,16 +571,6 @@ namespace WMstLogics
                 IsShapeUsedErr = ex.Message;
                 return rRet;
             }
-            finally
-            {
-
-
-                arParams = null;
-
-
-
-
-            }
 
             return rRet;
         }
@@ -597,7 +582,6 @@ namespace WMstLogics
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED; 
             string[] arParams = new string[1];
-            string[] arFlds = new string[1];
     
             try
             {
@@ -623,7 +607,6 @@ namespace WMstLogics
             {
                 arParams = null;
 
-                arFlds = null;
 
                
 
@@ -638,7 +621,6 @@ namespace WMstLogics
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED; 
             string[] arParams = new string[1];
-            string[] arFlds = new string[1];
 
             try
             {
@@ -667,7 +649,6 @@ namespace WMstLogics
             {
                 arParams = null;
 
-                arFlds = null;
 
                
 
@@ -741,7 +722,7 @@ namespace WMstLogics
 
                 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
 
                 return rRet;
@@ -760,7 +741,6 @@ namespace WMstLogics
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED;
             string[] arParams = new string[1];
-            String[] arFlds = new string[1];
             try
             {
 
@@ -801,7 +781,6 @@ namespace WMstLogics
             CEnum.ReturnCodes TranRet = CEnum.ReturnCodes.FAILED;
             CEnum.ReturnCodes rRet = CEnum.ReturnCodes.FAILED;
             string[] arParams = new string[1];
-            string[] arFlds = new string[1];
             try
             {
 
@@ -827,7 +806,6 @@ namespace WMstLogics
             {
                 arParams = null;
 
-                arFlds = null;
 
 
 
