@@ -195,7 +195,7 @@ namespace WMstLogics
                 }
 
                 TranRet = CAccessGateway.GetDate(ref sCurrDate, ref sErr);
-                sCurrDate = Convert.ToDateTime(sCurrDate.ToString()).ToShortDateString();
+                sCurrDate = Convert.ToDateTime(sCurrDate).ToShortDateString();
 
 
 
@@ -322,7 +322,7 @@ namespace WMstLogics
                 
 
                 TranRet = CAccessGateway.GetDate(ref sCurrDate, ref sErr);
-                sCurrDate = Convert.ToDateTime(sCurrDate.ToString()).ToShortDateString();
+                sCurrDate = Convert.ToDateTime(sCurrDate).ToShortDateString();
 
 
                 ssql = new String[1];
@@ -398,7 +398,7 @@ namespace WMstLogics
             {
                 
                 TranRet = CAccessGateway.GetDate(ref sCurrDate, ref sErr);
-                sCurrDate = Convert.ToDateTime(sCurrDate.ToString()).ToShortDateString();
+                sCurrDate = Convert.ToDateTime(sCurrDate).ToShortDateString();
 
                 ssql = new String[1];
                 ssql[0] = "update  SHAPE_MASTER set FORMULA= '" + CAccessGateway.CompileSQL(sFormula) + "' where SHAPE_ID = " + iShapeId;
