@@ -23,8 +23,6 @@ namespace WMstLogics
         public CEnum.ReturnCodes Validate(ref DataSet oDsSourceEntry, ref bool rIsValid,string rsAction,ref string ValidateMsg)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            string[] saQry = new string[1];
-            string[] saKeys = new string[1];
             string sWhereClause = string.Empty;
 
             try
@@ -180,7 +178,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT *  FROM SOURCE_MASTER ";
@@ -206,7 +203,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -319,7 +315,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT  * FROM  SOURCE_DETAILS where SOURCE_ID = " + riSourceId + "";
@@ -345,7 +340,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -363,7 +357,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE UNION SELECT  2 AS ORD,SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE, VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME,'' AS VENDOR_REMARKS FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
@@ -389,7 +382,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -405,7 +397,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT  SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE,VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
@@ -431,7 +422,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -447,7 +437,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE";
@@ -473,7 +462,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -489,7 +477,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT BSVD.VENDOR_CODE ,VENDOR_NAME,PRIORITY,VENDOR_REMARKS  FROM BOM_SOURCE_VENDOR_DETAILS BSVD INNER JOIN VENDOR_HDR_MST  VHM  ON BSVD.VENDOR_CODE=VHM.VENDOR_CODE WHERE ITEM_ID =" + ItemId + " ORDER BY PRIORITY";
@@ -520,7 +507,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -537,7 +523,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saMultiQuery = new string[1];
-            string[] saKeys = new string[1];
             try
             {
                 saMultiQuery[0] = "*, SELECT VHM.VENDOR_CODE,VENDOR_NAME FROM SOURCE_DETAILS SD  INNER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=SD.VENDOR_CODE WHERE SD.SOURCE_ID=" + iSourceID;
@@ -568,7 +553,6 @@ namespace WMstLogics
             finally
             {
                 saMultiQuery = null;
-                saKeys = null;
             }
             return eRetVal;
         }
@@ -584,7 +568,6 @@ namespace WMstLogics
         public CEnum.ReturnCodes InsertToSource_Details(int SourceIdValue, ref DataSet oDsVendor, ref DataSet oDsVendorSearchResults, ref string sErr)
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
-            Int32 iRetval = -1;
             Int32 j = 0;
             string[] saKeys = null;
             string[] Qry = null;
@@ -593,7 +576,6 @@ namespace WMstLogics
             DataRow dReqVendor = null;
             object[] oValue = new object[3];
             int iIsAvailable = 0;
-            int count = 0;
             try
             {
                 if (oDsVendorSearchResults.Tables[0].Rows.Count > 0)
@@ -620,7 +602,6 @@ namespace WMstLogics
                             InsertQy = "INSERT INTO SOURCE_DETAILS (SOURCE_ID,VENDOR_CODE)  VALUES(" + CAccessGateway.CompileSQL(SourceIdValue.ToString()) + ",'" + CAccessGateway.CompileSQL(individual["VENDOR_CODE"].ToString()) + "')";
                             alQuery.Capacity = alQuery.Capacity + 1;
                             alQuery.Add(InsertQy);
-                            count = count + 1;
 
                         }
                     }
@@ -676,7 +657,6 @@ namespace WMstLogics
         {
             CEnum.ReturnCodes eRetVal = CEnum.ReturnCodes.E_UNSUCCESSFUL;
             string[] saKeys = null;
-            int iRetval = 0;
             int iCnt = 0;
             string[] saQry = new string[1];
             try
