@@ -69,7 +69,7 @@ namespace WMstLogics
                             break;
 
                         case "EDIT":
-                            sWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
+                            sWhereClause = "SOURCE_CODE='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_CODE"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]);
                             eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
@@ -80,7 +80,7 @@ namespace WMstLogics
                                 ValidateMsg = "Source code already exists ";
                                 return eRetVal;
                             }
-                            sWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]) + "";
+                            sWhereClause = "SOURCE_NAME='" + CAccessGateway.CompileSQL(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_NAME"].ToString()) + "' and SOURCE_ID <> " + Convert.ToInt32(oDsSourceEntry.Tables[0].Rows[0]["SOURCE_ID"]);
                             eSucc = CAccessGateway.GetCount("SOURCE_MASTER", sWhereClause, ref iCount, ref sErr);
                             if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                             {
@@ -235,7 +235,7 @@ namespace WMstLogics
                     }
                     else
                     {
-                        saQry[0] = "DELETE FROM SOURCE_MASTER WHERE SOURCE_ID=" + iSourceId + " ; DELETE FROM SOURCE_DETAILS WHERE SOURCE_ID=" + iSourceId + ""; ;
+                        saQry[0] = "DELETE FROM SOURCE_MASTER WHERE SOURCE_ID=" + iSourceId + " ; DELETE FROM SOURCE_DETAILS WHERE SOURCE_ID=" + iSourceId;
                         if (CAccessGateway.ExecuteSQL(saQry, ref saKeys, ref rsErr) == CEnum.ReturnCodes.E_SUCCESS)
                         {
                             eRetVal = CEnum.ReturnCodes.E_SUCCESS;
@@ -317,7 +317,7 @@ namespace WMstLogics
             string[] saMultiQuery = new string[1];
             try
             {
-                saMultiQuery[0] = "*, SELECT  * FROM  SOURCE_DETAILS where SOURCE_ID = " + riSourceId + "";
+                saMultiQuery[0] = "*, SELECT  * FROM  SOURCE_DETAILS where SOURCE_ID = " + riSourceId;
                 eSucc = CAccessGateway.GetData(saMultiQuery, ref oDsVendorList, ref rsErr);
                 if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                 {
@@ -359,7 +359,7 @@ namespace WMstLogics
             string[] saMultiQuery = new string[1];
             try
             {
-                saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE UNION SELECT  2 AS ORD,SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE, VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME,'' AS VENDOR_REMARKS FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
+                saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + iPartId + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE UNION SELECT  2 AS ORD,SOURCE_DETAILS.VENDOR_CODE AS VENDOR_CODE, VENDOR_HDR_MST.VENDOR_NAME AS VENDOR_NAME,'' AS VENDOR_REMARKS FROM SOURCE_DETAILS LEFT OUTER JOIN VENDOR_HDR_MST ON SOURCE_DETAILS.VENDOR_CODE=VENDOR_HDR_MST.VENDOR_CODE WHERE SOURCE_DETAILS.SOURCE_ID='" + riSourceId + "'";
                 eSucc = CAccessGateway.GetData(saMultiQuery, ref oDsVendor, ref rsErr);
                 if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                 {
@@ -439,7 +439,7 @@ namespace WMstLogics
             string[] saMultiQuery = new string[1];
             try
             {
-                saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + Convert.ToInt32(iPartId) + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE";
+                saMultiQuery[0] = "*,SELECT  PV.PRIORITY AS ORD,PV.VENDOR_CODE,VHM.VENDOR_NAME AS VENDOR_NAME,VENDOR_REMARKS FROM PART_MASTER PM INNER JOIN  PART_SOURCE_VENDOR_DETAILS PV ON PM.PART_ID=PV.PART_ID  AND PM.PART_ID=" + iPartId + " LEFT OUTER JOIN VENDOR_HDR_MST VHM ON VHM.VENDOR_CODE=PV.VENDOR_CODE";
                 eSucc = CAccessGateway.GetData(saMultiQuery, ref oDsVendor, ref rsErr);
                 if (eSucc == CEnum.ReturnCodes.E_UNSUCCESSFUL)
                 {
